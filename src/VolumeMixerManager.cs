@@ -37,7 +37,7 @@ public class VolumeMixerManager : MonoBehaviour
     private void Start()
     {
         vcaMusic = RuntimeManager.GetVCA("vca:/" + vcaName);
-        volumeLines = new GameObject[howManyLines];
+        volumeLines = new GameObject[howManyLines + 1];
 
         Vector3 volumeLinePosOffset = new Vector3(.05f, 0f, 0f);
         // dist is the span between the first two children, widened by 0.05 on each side. The lines
@@ -50,7 +50,7 @@ public class VolumeMixerManager : MonoBehaviour
 
         // The lines run from the first child toward negative x. volumeLines[0] is always lit.
         volumeLines[0] = Instantiate(volumeLine, volumeLinePos, volumeLineRot, gameObject.transform);
-        for (int i = 1; i < howManyLines; i++)
+        for (int i = 1; i <= howManyLines; i++)
         {
             volumeLinePos = new Vector3(volumeLines[i-1].transform.position.x - dist / howManyLines, volumeLines[i-1].transform.position.y, volumeLines[i - 1].transform.position.z);
             volumeLineRot = volumeLines[i-1].transform.rotation;
@@ -73,7 +73,7 @@ public class VolumeMixerManager : MonoBehaviour
 
         vcaMusic.setVolume(vcaVolume);
 
-        // The loop includes currentVolume, so the stored line index must stay below howManyLines.
+        // One line per volume level, 0 to howManyLines, so the loop may include currentVolume.
         for (int i = 0; i <= currentVolume; i++)
         {
             volumeLines[i].transform.GetChild(0).GetComponent<MeshRenderer>().material = volumeLineMatOn;
