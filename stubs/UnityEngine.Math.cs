@@ -138,8 +138,7 @@ namespace UnityEngine
 
         private static float Degrees(float radians)
         {
-            float d = radians * Mathf.Rad2Deg % 360;
-            return d < 0 ? d + 360 : d;
+            return (radians * Mathf.Rad2Deg % 360 + 360) % 360;
         }
 
         public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F5}, {1:F5}, {2:F5}, {3:F5})", x, y, z, w);
