@@ -132,7 +132,7 @@ public class JobTests
         Assert.True(game.Value("Ball Dissolve", "_Fade: ") < 0.05f);
         Assert.Equal(2, Regex.Matches(game.Output, "event:/Bounce").Count);
         Assert.Contains("m_Targets = [Ball(Clone)]", game.Show("Target Group"));
-        Assert.Contains("isDribbling: True", game.Show("Player"));
+        Assert.Contains("bools = {isDribbling: True, isScoring: False, hasScored: False, hasNotScored: False}", game.Show("Player"));
     }
 
     [Fact]
@@ -155,7 +155,7 @@ public class JobTests
     [Fact]
     public void PerfectBasketCheersShowsTheTextAndFollowsThePlayer()
     {
-        var game = Game.Match(Game.Shot, Game.Basket);
+        var game = Game.Match(Game.Shot, Game.Basket, "wait 0.1");
         Assert.Contains("PlayerPrefs.PlayerScore = 3", game.Show("prefs"));
         Assert.Single(Regex.Matches(game.Output, "event:/Cheer"));
         Assert.Contains("active=True", game.Show("Perfect VFX"));
