@@ -103,6 +103,25 @@ public static partial class Host
     private static void Scores(bool npc) =>
         Add<ScoreText>(Make("Scores"), "highScoreText", Text("High Score Text"), "scoreText", Text("Score Text"), "npcScoreText", npc ? Text("NPC Score Text") : null);
 
+    // The player or the rival, with its shot start (child 0) and its ball spawner (child 1).
+    private static (GameObject, PlayerAnimations, GameObject) Shooter(string name, string tag, string shotStart, string spawner, Transform spot)
+    {
+        GameObject shooter = Make(name, tag, spot.position);
+        Add<Animator>(shooter);
+        var animations = Add<PlayerAnimations>(shooter);
+        Make(shotStart, position: new Vector3(0, 2, 0.5f), parent: shooter);
+        return (shooter, animations, Make(spawner, spawner, new Vector3(0.5f, 1, 0.5f), shooter));
+    }
+
+    private static GameObject BallPrefab(string name, string tag)
+    {
+        GameObject ball = GameObject.Prefab(name);
+        ball.tag = tag;
+        Add<Rigidbody>(ball, "isKinematic", true);
+        Add<SphereCollider>(ball);
+        return ball;
+    }
+
     private static void BuildIntro()
     {
         Add<SetMusicParameterByName>(Make("Music", "Music"), "fmodEvent", Sound("Music"));
@@ -176,16 +195,8 @@ public static partial class Host
         Transform targetL = Make("Target L", position: new Vector3(-4, 0, 2)).transform;
         Transform targetC = Make("Target C").transform;
 
-        GameObject player = Make("Player", "Player", targetR.position);
-        Add<Animator>(player);
-        var playerAnimations = Add<PlayerAnimations>(player);
-        Make("Shot Start", position: new Vector3(0, 2, 0.5f), parent: player);
-        GameObject spawner = Make("Basketball Spawner", "Basketball Spawner", new Vector3(0.5f, 1, 0.5f), player);
-
-        GameObject ball = GameObject.Prefab("Ball");
-        ball.tag = "Ball";
-        Add<Rigidbody>(ball, "isKinematic", true);
-        Add<SphereCollider>(ball);
+        (GameObject player, PlayerAnimations playerAnimations, GameObject spawner) = Shooter("Player", "Player", "Shot Start", "Basketball Spawner", targetR);
+        GameObject ball = BallPrefab("Ball", "Ball");
         Add<ShotBallSwipe>(ball, "scoreValue", score, "ballBounce", Sound("Bounce"));
         Add<BasketballScore>(ball, "upperHoopScoreTechnology", "Upper Hoop", "lowerHoopScoreTechnology", "Lower Hoop",
             "freneticFresnel", Asset<Material>("Frenetic Fresnel"), "scoreValue", score, "scoreBonus", bonus);
@@ -198,15 +209,8 @@ public static partial class Host
         var ballFinder = Add<BallSpawnerAndTargetGroup>(spawner, "ballPrefab", ball, "player", player, "anim", playerAnimations,
             "cinemachineTargetGroup", group, "scoreValue", score);
 
-        GameObject npc = Make("NPC", position: targetL.position);
-        Add<Animator>(npc);
-        var npcAnimations = Add<PlayerAnimations>(npc);
-        Make("NPC Shot Start", position: new Vector3(0, 2, 0.5f), parent: npc);
-        GameObject npcSpawner = Make("Basketball Spawner NPC", "Basketball Spawner NPC", new Vector3(0.5f, 1, 0.5f), npc);
-        GameObject npcBall = GameObject.Prefab("NPC Ball");
-        npcBall.tag = "Ball NPC";
-        Add<Rigidbody>(npcBall, "isKinematic", true);
-        Add<SphereCollider>(npcBall);
+        (GameObject npc, PlayerAnimations npcAnimations, GameObject npcSpawner) = Shooter("NPC", "Untagged", "NPC Shot Start", "Basketball Spawner NPC", targetL);
+        GameObject npcBall = BallPrefab("NPC Ball", "Ball NPC");
         Add<NPCBasketballBehaviour>(npcBall, "upperHoopScoreTechnology", "Upper Hoop", "lowerHoopScoreTechnology", "Lower Hoop",
             "scoreValue", score, "npcValue", npcValue);
         Add<Dissolve>(npcBall, "dissolveIn", new[] { Sound("DissolveIn") }, "dissolveOut", new[] { Sound("DissolveOut") }, "material", Asset<Material>("NPC Ball Dissolve"));
