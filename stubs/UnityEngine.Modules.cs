@@ -16,7 +16,7 @@ namespace UnityEngine
         public static int frameCount;
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Stationary, Ended }
 
     public struct Touch
     {
@@ -60,7 +60,7 @@ namespace UnityEngine
         public static void SetInt(string key, int value) => ints[key] = value;
     }
 
-    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor, WebGLPlayer }
+    public enum RuntimePlatform { OSXPlayer, WindowsPlayer, Android, LinuxPlayer }
 
     public static class Application
     {
