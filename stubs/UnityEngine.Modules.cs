@@ -252,7 +252,7 @@ namespace UnityEngine.UI
 
 namespace UnityEngine.Video
 {
-    public enum VideoAspectRatio { NoScaling, FitVertically, FitInside, FitOutside, FitHorizontally, Stretch }
+    public enum VideoAspectRatio { NoScaling, FitVertically, FitHorizontally }
 
     public class VideoClip : Object
     {
