@@ -254,6 +254,7 @@ namespace UnityEngine
 
         public static void Reset()
         {
+            building = false;
             foreach (GameObject g in roots.ToArray()) Kill(g);
             destroys.Clear();
             routines.Clear();

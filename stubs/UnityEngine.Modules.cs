@@ -235,7 +235,6 @@ namespace UnityEngine.SceneManagement
             buildScenes.Clear();
             loading = null;
             activeScene = default;
-            Engine.building = false;
         }
     }
 }
