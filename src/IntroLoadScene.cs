@@ -21,6 +21,8 @@ public class IntroLoadScene : MonoBehaviour
     [Header("Loading Bar Fill Reference")]
     [SerializeField] private Image loadingBarFill;
 
+    private bool isLoading;
+
     private void Start() {
         videoPlayer.loopPointReached += CheckOver;
     }
@@ -38,6 +40,9 @@ public class IntroLoadScene : MonoBehaviour
     }
 
     private IEnumerator LoadSceneAsync(int sceneId) {
+        // A held finger or a tap as the video ends asks again; the scene loads only once.
+        if (isLoading) yield break;
+        isLoading = true;
         AsyncOperation operation = SceneManager.LoadSceneAsync(sceneId);
         loadingScreen.SetActive(true);
 

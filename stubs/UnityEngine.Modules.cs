@@ -192,22 +192,23 @@ namespace UnityEngine.SceneManagement
     {
         public static readonly List<(string name, Action build)> buildScenes = new List<(string, Action)>();
         private static Scene activeScene;
-        private static AsyncOperation loading;
+        private static readonly Queue<AsyncOperation> loading = new Queue<AsyncOperation>();
 
         public static Scene GetActiveScene() => activeScene;
 
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
         {
-            // One load at a time: asking again while one runs gets the same one.
-            return loading ??= new AsyncOperation { progress = 0.9f, frame = Time.frameCount, sceneIndex = sceneBuildIndex };
+            // Each call queues a load of its own, as Unity does; they end one at a time, in order.
+            var operation = new AsyncOperation { progress = 0.9f, frame = Time.frameCount, sceneIndex = sceneBuildIndex };
+            loading.Enqueue(operation);
+            return operation;
         }
 
-        // The load ends at the end of the frame after the one that asked for it.
+        // A load ends at the end of the frame after the one that asked for it, one a frame.
         internal static void EndFrame()
         {
-            if (loading == null || loading.frame >= Time.frameCount) return;
-            AsyncOperation done = loading;
-            loading = null;
+            if (loading.Count == 0 || loading.Peek().frame >= Time.frameCount) return;
+            AsyncOperation done = loading.Dequeue();
             LoadScene(done.sceneIndex);
             done.progress = 1;
             done.isDone = true;
@@ -233,7 +234,7 @@ namespace UnityEngine.SceneManagement
         internal static void Reset()
         {
             buildScenes.Clear();
-            loading = null;
+            loading.Clear();
             activeScene = default;
         }
     }
