@@ -21,7 +21,7 @@ public class ChangeDryLevel : MonoBehaviour
         // frame's fade.
         if (!setMusicParameterByName) 
         {
-            setMusicParameterByName = GameObject.FindGameObjectWithTag("Music").GetComponent<SetMusicParameterByName>();
+            setMusicParameterByName = GameObject.FindGameObjectWithTag("Music")?.GetComponent<SetMusicParameterByName>();
             return;
         }
 

@@ -12,8 +12,8 @@ public class DestroyTransition : MonoBehaviour
     }
 
     private bool AnimatorIsPlaying() {
-        // Treats the state as finished once normalizedTime passes the clip length.
-        return anim.GetCurrentAnimatorStateInfo(0).length > anim.GetCurrentAnimatorStateInfo(0).normalizedTime;
+        // Treats the state as finished once normalizedTime reaches 1, the end of one play-through.
+        return anim.GetCurrentAnimatorStateInfo(0).normalizedTime < 1;
     }
 
 }

@@ -68,8 +68,8 @@ public class NPCBasketballBehaviour : MonoBehaviour
                 isBallInHands = false;
                 isBallFlying = true;
                 t = 0;
-                // Random.Range with ints excludes the maximum, so the last target is never picked.
-                randomShotTarget = Random.Range(0, shotTargets.Length - 1);
+                // Random.Range with ints excludes the maximum, so Length picks any target.
+                randomShotTarget = Random.Range(0, shotTargets.Length);
                 // Cleared at once so one request produces only one shot.
                 npcValue.canNPCShot = false;
 

@@ -18,6 +18,9 @@ public class JobTests
         game = new Game("wait 4.9");
         Assert.DoesNotContain("S_Menu", game.Output);
         Assert.Contains("scene: S_Menu", game.Play("wait 0.2"));
+        // A finger held for several steps, or a click as the clip ends, loads the menu once.
+        Assert.Single(Regex.Matches(new Game("touch Began 5 5", "wait 0.1").Output, "scene: S_Menu"));
+        Assert.Single(Regex.Matches(new Game("wait 4.98", "click 5 5", "wait 0.1").Output, "scene: S_Menu"));
     }
 
     [Fact]
@@ -209,7 +212,7 @@ public class JobTests
         Assert.Contains("isScoring: True", game.Show("NPC"));
         GameObject ball = Host.Find("NPC Ball(Clone)");
         game.Play("wait 1");
-        Assert.True(Vector3.Distance(new Vector3(-0.3f, 3.5f, 9.5f), ball.transform.position) < 0.2f);
+        Assert.True(new[] { -0.3f, 0.3f }.Min(x => Vector3.Distance(new Vector3(x, 3.5f, 9.5f), ball.transform.position)) < 0.2f);
         game.Play("trigger \"NPC Ball(Clone)\" \"Upper Hoop\"", "trigger \"NPC Ball(Clone)\" \"Lower Hoop\"");
         Assert.Contains("PlayerPrefs.NPCScore = 3", game.Show("prefs"));
         game.Play("wait 3");
@@ -308,5 +311,10 @@ public class JobTests
         var game = Game.Match("wait 0.5");
         Assert.Contains("active=True", game.Show("Transition"));
         Assert.Contains("no object Transition", game.Play("wait 0.4", "show Transition"));
+        // A 2 s clip goes after its 2 s, not sooner or later.
+        game = Game.Match();
+        Host.Find("Transition").GetComponent<Animator>().clipLength = 2;
+        Assert.Contains("active=True", game.Play("wait 1.7", "show Transition"));
+        Assert.Contains("no object Transition", game.Play("wait 0.2", "show Transition"));
     }
 }
