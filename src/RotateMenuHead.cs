@@ -40,7 +40,7 @@ public class RotateMenuHead : MonoBehaviour
             {
                 // The tutorial is removed once the head has turned to within 90 degrees of its 0
                 // yaw.
-                if (transform.eulerAngles.y < 90 || transform.eulerAngles.y > 270) Destroy(menuTutorial); ;
+                if (transform.eulerAngles.y < 90 || transform.eulerAngles.y > 270) Destroy(menuTutorial);
             }
         }
 

@@ -42,7 +42,6 @@ public class ShotBallSwipe : MonoBehaviour
 
     Vector3 arc;
 
-    [Header("Loading Bar Fill Reference")]
     ChangePlayerPosition changePlayerPosition;
 
     bool canDribble = true;
@@ -243,8 +242,8 @@ public class ShotBallSwipe : MonoBehaviour
     Vector2 ClampMagnitude(Vector2 v, float max, float min)
     {
         double sm = v.sqrMagnitude;
-        if (sm > (double)max * (double)max) return v.normalized * max;
-        else if (sm < (double)min * (double)min) return v.normalized * min;
+        if (sm > (double)max * max) return v.normalized * max;
+        else if (sm < (double)min * min) return v.normalized * min;
         return v;
     }
 

@@ -15,7 +15,7 @@ public class TrailScreen : MonoBehaviour
 
             // A plane facing the camera through the trail's current position keeps the trail at a
             // constant depth.
-            Plane plane = new Plane(Camera.main.transform.forward * -1, new Vector3(transform.position.x, transform.position.y, transform.position.z));
+            Plane plane = new Plane(Camera.main.transform.forward * -1, transform.position);
             Ray cameraRay = Camera.main.ScreenPointToRay(new Vector3(Input.mousePosition.x, Input.mousePosition.y, Input.mousePosition.y));
             float rayLength;
 

@@ -15,7 +15,7 @@ public class UIPerfectShot : MonoBehaviour
     BasketballScore basketballScore;
     void Start()
     {
-        basketballScore = transform.gameObject.transform.parent.GetComponent<BasketballScore>();
+        basketballScore = transform.parent.GetComponent<BasketballScore>();
     }
 
     private void LateUpdate()
